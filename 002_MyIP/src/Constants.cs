@@ -1,0 +1,60 @@
+using Microsoft.Win32;
+
+namespace MyIP
+{
+    /// <summary>
+    /// Endpoints can be overridden per user in the registry key below. A missing key or value falls
+    /// back to the built-in URL.
+    /// </summary>
+    public static class Constants
+    {
+        public const string SETTINGS_REGKEY = @"Software\SampleSoft\MyIP\SETTINGS";
+        /// <summary>
+        /// Win32 WaitForSingleObject return code for an elapsed timeout.
+        /// </summary>
+        public const uint WAIT_TIMEOUT = 258;
+        public static string update_url
+        {
+            get
+            {
+                try
+                {
+                    object obj = Registry.CurrentUser.OpenSubKey(SETTINGS_REGKEY).GetValue("UPDATEFILE");
+                    if (obj != null)
+                    {
+                        // An UPDATEFILE override is a local path, turned into a file URI so it can
+                        // be read in place of the online update file.
+                        return "file:///" + obj.ToString();
+                    }
+                }
+                catch
+                {
+                }
+                return "https://www.isp.example/support/vpn/myip/app_update.xml";
+            }
+        }
+
+        public static string GAHOST
+        {
+            get
+            {
+                try
+                {
+                    object obj = Registry.CurrentUser.OpenSubKey(SETTINGS_REGKEY).GetValue("GAHOST");
+                    if (obj != null)
+                    {
+                        return obj.ToString();
+                    }
+                }
+                catch
+                {
+                }
+                return "https://www.isp.example/support/vpn/myip/ga.html";
+            }
+        }
+
+        public static string remote_addr_url = "https://www.isp.example/support/vpn/cgi-bin/remote.cgi";
+
+        public static string AuthHostURL = "https://myipauth.isp.example/auth";
+    }
+}
