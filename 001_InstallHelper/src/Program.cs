@@ -15,7 +15,7 @@ namespace InstallHelper
 		{
 			IsWebView2Install();
 			InstallerAction installer_action = new InstallerAction();
-			string install_dir = @"C:\Users\user\work\myip_win\Installer\";
+			string install_dir = AppDomain.CurrentDomain.BaseDirectory;
 
 			if ( ! IsWebView2Install() )
 			{

@@ -1,0 +1,16 @@
+#!/usr/bin/env bash
+# Builds every project and runs all tests under Mono.
+set -euo pipefail
+cd "$(dirname "$0")"
+
+dotnet build MyIP.slnx -nologo -v quiet
+
+packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
+log=$(mktemp)
+status=0
+MONO_IOMAP=all mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+    tests/MyIP.Tests/bin/Debug/net48/MyIP.Tests.dll -noshadow | tee "$log" || status=$?
+grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*, Skipped: [0-9]*' "$log" |
+    awk -F'[:,] *' '{ print $2 - $4 - $6 - $8 " passed, " $4 + $6 " failed" }'
+rm -f "$log"
+exit $status
