@@ -20,6 +20,13 @@ namespace MyIP
             VS_L2tpOnly = 3,
             VS_Ikev2Only = 7,
         }
+        /// <summary>
+        /// RAS connection states (RASCONNSTATE) as GetRASConnStatus reports them.
+        /// </summary>
+        public enum RASConnStatus : int
+        {
+            CONNECTED = 0x2000,
+        }
         #region Win32 API
         /// <summary>
         /// With SetLastError, Marshal.GetLastWin32Error is only meaningful when read immediately
