@@ -1,9 +1,10 @@
 #!/usr/bin/env bash
-# Builds every project and runs all tests under Mono.
+# Builds every part (the .NET projects and the NCMgr.dll stand-in) and runs all tests under Mono.
 set -euo pipefail
 cd "$(dirname "$0")"
 
 dotnet build MyIP.slnx -nologo -v quiet
+x86_64-w64-mingw32-gcc -Wall -O2 -shared -static-libgcc -o 002_MyIP/bin/Debug/net48/NCMgr.dll stubs/NCMgr/NCMgr.c
 
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
 log=$(mktemp)

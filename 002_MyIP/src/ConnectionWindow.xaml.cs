@@ -368,7 +368,7 @@ namespace MyIP
         {
 
             // test
-            object o = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\SampleSoft\MyIP\SETTINGS").GetValue("TESTHOST");
+            object o = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(Constants.SETTINGS_REGKEY).GetValue("TESTHOST");
             if (o != null)
             {
                 UserDataHolder.Data.SSHOST = o.ToString();
@@ -463,7 +463,7 @@ namespace MyIP
 
                     Console.WriteLine("RASConnectEvent set");
 
-                    object v = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\SampleSoft\MyIP\SETTINGS").GetValue("RASCONNECTION_TIMEOUT");
+                    object v = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(Constants.SETTINGS_REGKEY).GetValue("RASCONNECTION_TIMEOUT");
                     // The default wait is 60000 ms (60 s). A registry value that can't convert to
                     // uint keeps this default.
                     uint waittimeout = 60000;

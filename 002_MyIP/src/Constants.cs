@@ -8,7 +8,7 @@ namespace MyIP
     /// </summary>
     public static class Constants
     {
-        public const string SETTINGS_REGKEY = @"Software\SampleSoft\MyIP\SETTINGS";
+        public const string SETTINGS_REGKEY = @"Software\ExampleVendor\MyIP\SETTINGS";
         /// <summary>
         /// Win32 WaitForSingleObject return code for an elapsed timeout.
         /// </summary>
@@ -53,8 +53,42 @@ namespace MyIP
             }
         }
 
-        public static string remote_addr_url = "https://www.isp.example/support/vpn/cgi-bin/remote.cgi";
+        public static string remote_addr_url
+        {
+            get
+            {
+                try
+                {
+                    object obj = Registry.CurrentUser.OpenSubKey(SETTINGS_REGKEY).GetValue("REMOTEADDR");
+                    if (obj != null)
+                    {
+                        return obj.ToString();
+                    }
+                }
+                catch
+                {
+                }
+                return "https://www.isp.example/support/vpn/cgi-bin/remote.cgi";
+            }
+        }
 
-        public static string AuthHostURL = "https://myipauth.isp.example/auth";
+        public static string AuthHostURL
+        {
+            get
+            {
+                try
+                {
+                    object obj = Registry.CurrentUser.OpenSubKey(SETTINGS_REGKEY).GetValue("AUTHHOST");
+                    if (obj != null)
+                    {
+                        return obj.ToString();
+                    }
+                }
+                catch
+                {
+                }
+                return "https://myipauth.isp.example/auth";
+            }
+        }
     }
 }

@@ -96,5 +96,17 @@ namespace MyIP.Tests
 			Assert.Equal( "", Util.pwddec( "RADPASS_PLACEHOLDER" ) );
 			Assert.Equal( "", Util.pwddec( "" ) );
 		}
+
+		[Fact]
+		public void AuthHostIsOverriddenFromTheSettingsKeyAndFallsBack()
+		{
+			Assert.Equal( "https://myipauth.isp.example/auth", Constants.AuthHostURL );
+
+			using ( RegistryKey key = Registry.CurrentUser.CreateSubKey( Constants.SETTINGS_REGKEY ) )
+			{
+				key.SetValue( "AUTHHOST", "http://127.0.0.1:8080/auth" );
+			}
+			Assert.Equal( "http://127.0.0.1:8080/auth", Constants.AuthHostURL );
+		}
 	}
 }
