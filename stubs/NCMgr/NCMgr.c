@@ -12,14 +12,12 @@
 
 static HANDLE close_event = NULL;
 static volatile LONG conn_status = RASCS_DISCONNECTED;
-static volatile LONG error_code = 0;
 
 __declspec(dllexport) int __cdecl StartConnection(const wchar_t *server, const wchar_t *user, const wchar_t *pass,
                                                   int vpn_strategy, HANDLE conn_event, HANDLE close)
 {
     (void)server; (void)user; (void)pass; (void)vpn_strategy;
     close_event = close;
-    error_code = 0;
     conn_status = RASCS_CONNECTED;
     SetEvent(conn_event);
     return 0;
@@ -28,7 +26,6 @@ __declspec(dllexport) int __cdecl StartConnection(const wchar_t *server, const w
 __declspec(dllexport) int __cdecl StopConnection(void)
 {
     conn_status = RASCS_DISCONNECTED;
-    error_code = 0;
     if (close_event != NULL)
         SetEvent(close_event);
     return 0;
@@ -39,7 +36,8 @@ __declspec(dllexport) int __cdecl GetRASConnStatus(void)
     return conn_status;
 }
 
+/* The stand-in never fails to dial, so no RAS error is ever recorded. */
 __declspec(dllexport) UINT32 __cdecl GetRASErrorCode(void)
 {
-    return (UINT32)error_code;
+    return 0;
 }
