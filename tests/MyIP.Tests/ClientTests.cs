@@ -30,9 +30,9 @@ namespace MyIP.Tests
 		}
 
 		[Fact]
-		public void ReadRegistoryMovesAnOldConfigToDefaultsAndKeepsLaterChanges()
+		public void ReadRegistoryTurnsTheShippedConfigIntoDefaultsAndKeepsLaterChanges()
 		{
-			File.WriteAllText( Config.ConfigDatPath, "<configuration/>" );
+			File.Copy( "config.xml", Config.ConfigDatPath );
 
 			UserDataHolder.ReadRegistory();
 
