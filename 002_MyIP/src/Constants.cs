@@ -17,78 +17,36 @@ namespace MyIP
         {
             get
             {
-                try
-                {
-                    object obj = Registry.CurrentUser.OpenSubKey(SETTINGS_REGKEY).GetValue("UPDATEFILE");
-                    if (obj != null)
-                    {
-                        // An UPDATEFILE override is a local path, turned into a file URI so it can
-                        // be read in place of the online update file.
-                        return "file:///" + obj.ToString();
-                    }
-                }
-                catch
-                {
-                }
-                return "https://www.isp.example/support/vpn/myip/app_update.xml";
+                // An UPDATEFILE override is a local path, turned into a file URI so it can
+                // be read in place of the online update file.
+                string path = Override("UPDATEFILE");
+                return path != null ? "file:///" + path : "https://www.isp.example/support/vpn/myip/app_update.xml";
             }
         }
 
-        public static string GAHOST
-        {
-            get
-            {
-                try
-                {
-                    object obj = Registry.CurrentUser.OpenSubKey(SETTINGS_REGKEY).GetValue("GAHOST");
-                    if (obj != null)
-                    {
-                        return obj.ToString();
-                    }
-                }
-                catch
-                {
-                }
-                return "https://www.isp.example/support/vpn/myip/ga.html";
-            }
-        }
+        public static string GAHOST { get { return Override("GAHOST") ?? "https://www.isp.example/support/vpn/myip/ga.html"; } }
 
-        public static string remote_addr_url
-        {
-            get
-            {
-                try
-                {
-                    object obj = Registry.CurrentUser.OpenSubKey(SETTINGS_REGKEY).GetValue("REMOTEADDR");
-                    if (obj != null)
-                    {
-                        return obj.ToString();
-                    }
-                }
-                catch
-                {
-                }
-                return "https://www.isp.example/support/vpn/cgi-bin/remote.cgi";
-            }
-        }
+        public static string remote_addr_url { get { return Override("REMOTEADDR") ?? "https://www.isp.example/support/vpn/cgi-bin/remote.cgi"; } }
 
-        public static string AuthHostURL
+        public static string AuthHostURL { get { return Override("AUTHHOST") ?? "https://myipauth.isp.example/auth"; } }
+
+        /// <summary>
+        /// The named value of the settings key, or null when the key or the value is missing.
+        /// </summary>
+        private static string Override(string name)
         {
-            get
+            try
             {
-                try
+                object obj = Registry.CurrentUser.OpenSubKey(SETTINGS_REGKEY).GetValue(name);
+                if (obj != null)
                 {
-                    object obj = Registry.CurrentUser.OpenSubKey(SETTINGS_REGKEY).GetValue("AUTHHOST");
-                    if (obj != null)
-                    {
-                        return obj.ToString();
-                    }
+                    return obj.ToString();
                 }
-                catch
-                {
-                }
-                return "https://myipauth.isp.example/auth";
             }
+            catch
+            {
+            }
+            return null;
         }
     }
 }
