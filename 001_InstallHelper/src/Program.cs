@@ -40,12 +40,12 @@ namespace InstallHelper
 			if ( key == null )
 				key = _HKML.OpenSubKey( @"SOFTWARE\WOW6432Node\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}", false );
 
+			_HKLM32.Close();
+			_HKML.Close();
+
 			if ( key == null )
 				return false;
 			key.Close();
-
-			_HKLM32.Close();
-			_HKML.Close();
 
 			return true;
 		}
