@@ -213,7 +213,7 @@ namespace MyIP
             // The update row stays hidden until the background check confirms an update. That
             // check then grows the window by the same 30 px.
             MainGrid.RowDefinitions[2].Height = new GridLength(0);
-            this.Height += 0;
+            this.Height -= 30;
 
             Task.Factory.StartNew(() =>
             {
@@ -537,9 +537,9 @@ namespace MyIP
                     }
                     try
                     {
-                        WebResponse response = WebRequest.Create(Constants.remote_addr_url).GetResponse();
-                        Stream responseStream = response.GetResponseStream();
-                        StreamReader streamReader = new StreamReader(responseStream, Encoding.UTF8);
+                        using WebResponse response = WebRequest.Create(Constants.remote_addr_url).GetResponse();
+                        using Stream responseStream = response.GetResponseStream();
+                        using StreamReader streamReader = new StreamReader(responseStream, Encoding.UTF8);
                         string text = streamReader.ReadToEnd();
                         char[] separator = new char[3] { ':', '\r', '\n' };
                         string[] array = text.Split(separator);
@@ -548,9 +548,6 @@ namespace MyIP
                             string ipaddr = array[1];
                             ChangeIPAddr(ipaddr);
                         }
-                        streamReader.Close();
-                        responseStream.Close();
-                        response.Close();
                     }
                     catch (Exception e)
                     {
