@@ -13,7 +13,6 @@ namespace InstallHelper
 		[STAThread]
 		static void Main( string[] args )
 		{
-			IsWebView2Install();
 			InstallerAction installer_action = new InstallerAction();
 			string install_dir = AppDomain.CurrentDomain.BaseDirectory;
 
@@ -31,17 +30,17 @@ namespace InstallHelper
 
 		public static bool IsWebView2Install()
 		{
-			RegistryKey _HKML = RegistryKey.OpenBaseKey( RegistryHive.LocalMachine, RegistryView.Registry64 );
+			RegistryKey _HKLM64 = RegistryKey.OpenBaseKey( RegistryHive.LocalMachine, RegistryView.Registry64 );
 			RegistryKey _HKLM32 = RegistryKey.OpenBaseKey( RegistryHive.LocalMachine, RegistryView.Registry32 );
 
 			// The 32-bit view is tried first; the 64-bit view under WOW6432Node is the fallback.
 			// The key's existence alone counts as installed.
 			RegistryKey key = _HKLM32.OpenSubKey( @"SOFTWARE\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}", false );
 			if ( key == null )
-				key = _HKML.OpenSubKey( @"SOFTWARE\WOW6432Node\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}", false );
+				key = _HKLM64.OpenSubKey( @"SOFTWARE\WOW6432Node\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}", false );
 
 			_HKLM32.Close();
-			_HKML.Close();
+			_HKLM64.Close();
 
 			if ( key == null )
 				return false;
