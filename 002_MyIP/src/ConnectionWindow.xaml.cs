@@ -77,7 +77,7 @@ namespace MyIP
 
         private bool _userCancel;
 
-        private TimeSpan _elapsedts = new TimeSpan(0, 0, 0, 0);
+        private TimeSpan _elapsedts = TimeSpan.Zero;
 
         private Image _connectionButtonImg;
 
@@ -147,8 +147,6 @@ namespace MyIP
                 {
                     _VPNSTRATEGIES_INDEX = 0;
                 }
-
-                int lastsuccess = UserDataHolder.Data.ISLASTSUCCESS;
 
                 StartConnection(_CURRENT_VPNSTRATEGY);
             });
@@ -302,7 +300,7 @@ namespace MyIP
                         SettingsPanel.IsEnabled = true;
                         connectionText.Text = "未接続";
                         connectionBar.Background = new SolidColorBrush(Color.FromArgb(255, 187, 187, 187));
-                        App.NotifyIcon.changeicon(0);
+                        App.NotifyIcon.changeicon(IconState.NOT_CONNECTED);
 
 
                         UserDataHolder.IsConnection = false;
@@ -409,18 +407,17 @@ namespace MyIP
 
                     System.Console.WriteLine("3");
                     // Dispose alone could let a queued callback run, so the timer is disarmed
-                    // first with Change(-1,-1).
+                    // first.
                     if (_AutoConnectionTimer != null)
                     {
                         System.Console.WriteLine("4");
-                        _AutoConnectionTimer.Change(-1, -1);
+                        _AutoConnectionTimer.Change(Timeout.Infinite, Timeout.Infinite);
                         _AutoConnectionTimer.Dispose();
                         _AutoConnectionTimer = null;
                     }
                     System.Console.WriteLine("5");
                     StopConnection();
                     System.Console.WriteLine("6");
-                    _ = _hRASCloseEvent;
                     System.Console.WriteLine("7");
                     // Wakes the close watcher, which cancels the connect watcher, clears the UI
                     // and resets the button.
@@ -439,11 +436,9 @@ namespace MyIP
 
         private void StaRASEvent()
         {
-            _ = _hRASConnectEvent;
             // Old handles are closed before new ones are made. A watcher still waiting on an old
             // handle from an earlier attempt is not woken by the new ones.
             Win32API.CloseHandle(_hRASConnectEvent);
-            _ = _hRASCloseEvent;
             Win32API.CloseHandle(_hRASCloseEvent);
             _hRASConnectEvent = Win32API.CreateEvent(IntPtr.Zero, bManualReset: false, bInitialState: false, null);
             _hRASCloseEvent = Win32API.CreateEvent(IntPtr.Zero, bManualReset: false, bInitialState: false, null);
@@ -479,11 +474,11 @@ namespace MyIP
                         }
                     }
 
-                    uint num = Win32API.WaitForSingleObject(_hRASConnectEvent, waittimeout);
+                    uint waitResult = Win32API.WaitForSingleObject(_hRASConnectEvent, waittimeout);
                     Console.WriteLine("RASConnectEvent recv");
-                    // 258 is WAIT_TIMEOUT, so the connection is stopped and the watcher gives up
-                    // without changing the button.
-                    if (num == 258)
+                    // On WAIT_TIMEOUT the connection is stopped and the watcher gives up without
+                    // changing the button.
+                    if (waitResult == Constants.WAIT_TIMEOUT)
                     {
                         Console.WriteLine("RASConnectEvent WAIT TIMEOUT");
                         SystemLog.WriteLine("Connect Event WAIT TIMEOUT");
@@ -523,12 +518,12 @@ namespace MyIP
                             _elapsedts = _elapsedts.Add(new TimeSpan(0, 0, 1));
                             UpdateTime(_elapsedts.ToString());
                         };
-                        _timer = new Timer(timerDelegate, null, -1, -1);
+                        _timer = new Timer(timerDelegate, null, Timeout.Infinite, Timeout.Infinite);
                     }
-                    _elapsedts = new TimeSpan(0, 0, 0, 0);
+                    _elapsedts = TimeSpan.Zero;
                     // The time field briefly shows the connect timestamp until the first tick,
                     // which fires at once because the due time is 0, and writes 00:00:01.
-                    UpdateTime(string.Format(DateTime.Now.ToString()));
+                    UpdateTime(DateTime.Now.ToString());
                     _timer.Change(0, 1000);
 
                     if (_tokenSource != null)
@@ -542,10 +537,10 @@ namespace MyIP
                         using StreamReader streamReader = new StreamReader(responseStream, Encoding.UTF8);
                         string text = streamReader.ReadToEnd();
                         char[] separator = new char[3] { ':', '\r', '\n' };
-                        string[] array = text.Split(separator);
-                        if (array.Length >= 2)
+                        string[] fields = text.Split(separator);
+                        if (fields.Length >= 2)
                         {
-                            string ipaddr = array[1];
+                            string ipaddr = fields[1];
                             ChangeIPAddr(ipaddr);
                         }
                     }
@@ -563,14 +558,14 @@ namespace MyIP
                         _tokenSource.Token.ThrowIfCancellationRequested();
                     }
                 }
-                catch (OperationCanceledException e2)
+                catch (OperationCanceledException ex)
                 {
-                    SystemLog.WriteLine(SystemLog.LOG_LEVEL.WARN, e2);
+                    SystemLog.WriteLine(SystemLog.LOG_LEVEL.WARN, ex);
                     ChangeIPAddr("");
                 }
-                catch (Exception e3)
+                catch (Exception ex)
                 {
-                    SystemLog.WriteLine(e3);
+                    SystemLog.WriteLine(ex);
                 }
                 finally
                 {
@@ -587,13 +582,12 @@ namespace MyIP
             {
                 Console.WriteLine("RASCloseEvent set");
                 // Waits until NCMgr or a user cancel signals close. Nothing else ends this task.
-                uint num = Win32API.WaitForSingleObject(_hRASCloseEvent, Win32API.INFINITE);
+                Win32API.WaitForSingleObject(_hRASCloseEvent, Win32API.INFINITE);
                 Console.WriteLine("RASCloseEvent recv");
                 if (_tokenSource != null)
                 {
                     _tokenSource.Cancel();
                 }
-                _ = _hRASCloseEvent;
                 // Releases a connect watcher that is still waiting, so it doesn't hold on until
                 // the timeout.
                 Win32API.SetEvent(_hRASConnectEvent);
@@ -604,17 +598,17 @@ namespace MyIP
                 ChangeIPAddr("");
                 if (_timer != null)
                 {
-                    _timer.Change(-1, -1);
+                    _timer.Change(Timeout.Infinite, Timeout.Infinite);
                 }
                 UpdateTime("00:00:00");
-                uint num2 = NCMgr.GetRASErrorCode();
+                uint errorCode = NCMgr.GetRASErrorCode();
                 // If there is no RAS error and the user didn't cancel, the drop is still reported
                 // by forcing error code 926.
-                if (!_userCancel && num2 == 0)
+                if (!_userCancel && errorCode == 0)
                 {
-                    num2 = 926u;
+                    errorCode = 926u;
                 }
-                if (num2 > 0)
+                if (errorCode > 0)
                 {
                     this.Dispatcher.BeginInvoke((Action)delegate ()
                     {
@@ -669,7 +663,7 @@ namespace MyIP
                 StopConnection();
                 if (_timer != null)
                 {
-                    _timer.Change(-1, -1);
+                    _timer.Change(Timeout.Infinite, Timeout.Infinite);
                 }
             }
 
@@ -684,7 +678,7 @@ namespace MyIP
                 NCMgr.StopConnection();
                 if (_timer != null)
                 {
-                    _timer.Change(-1, -1);
+                    _timer.Change(Timeout.Infinite, Timeout.Infinite);
                 }
             }
         }
