@@ -37,7 +37,7 @@ namespace MyIP
         private double _preY;
         private bool _InMove = false;
 
-        Brush forcousbrs = new SolidColorBrush(Color.FromArgb(255, 16, 71, 133));
+        Brush _hoverMb = new SolidColorBrush(Color.FromArgb(255, 16, 71, 133));
         Brush _defaultMb = new SolidColorBrush(Color.FromArgb(255, 19, 86, 163));
 
         public MainWindow()
@@ -64,8 +64,6 @@ namespace MyIP
             setPlaceholder();
             setPlaceholderPasswd();
 
-            string path = Config.BrowserPath;
-
             // A null phonebook argument means the default phonebook in RasDeleteEntry. The entry
             // named MyIP is removed on every start.
             Rasapi32Utils.RasDeleteEntry(null, "MyIP");
@@ -80,7 +78,7 @@ namespace MyIP
             try
             {
                 PictureBox pb = (PictureBox)((System.Windows.Forms.Integration.WindowsFormsHost)sender).Child;
-                pb.Image = (System.Drawing.Image)Properties.Resources.loading;
+                pb.Image = Properties.Resources.loading;
                 pb.BackColor = System.Drawing.Color.Transparent;
             }
             catch (Exception ex)
@@ -279,7 +277,7 @@ namespace MyIP
 
         void SettingsPanel_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            SettingsPanel.Background = forcousbrs;
+            SettingsPanel.Background = _hoverMb;
         }
 
         void SettingsPanel_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
@@ -447,8 +445,8 @@ namespace MyIP
 
         private void SaveCheck_Click(object sender, RoutedEventArgs e)
         {
-            // Stored as a short 1 or 0. Window_Loaded and Window_Closed test it against 1.
-            UserDataHolder.Data.SAVEINFO = SaveCheck.IsChecked.Value ? (short)1 : (short)0;
+            // Stored as 1 or 0. Window_Loaded and Window_Closed test it against 1.
+            UserDataHolder.Data.SAVEINFO = SaveCheck.IsChecked.Value ? 1 : 0;
         }
     }
 }
