@@ -78,7 +78,6 @@ namespace MyIP
                 this.Text        = item.Attributes.GetNamedItem("name").Value;
                 _host        = item.Attributes.GetNamedItem("host").Value;
                 String sv    = item.Attributes.GetNamedItem("status").Value;
-                ComponentResourceManager resources =  new System.ComponentModel.ComponentResourceManager(typeof(NotifyIconWrapper));
                 // Status "0" shows gray and disables the item. "1" to "3" only change the image.
                 // Any other value leaves no image and the item enabled.
                 switch (sv)
