@@ -697,6 +697,7 @@ namespace MyIP
                 Window window = new ServerSelectWindow();
                 window.Owner = this;
                 window.ShowDialog();
+                ServerText.Text = UserDataHolder.CurrentSelectHost;
             }
             catch (Exception ex)
             {
